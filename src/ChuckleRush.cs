@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ChuckleRush : BaseUpgrade
+{
+    public override void ApplyUpgrade()
+    {
+        playerActions.AddTempSpeedBoostStack();
+    }
+}

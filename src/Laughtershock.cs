@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Laughtershock : BaseUpgrade
+{
+    public override void ApplyUpgrade()
+    {
+        featherMods.AddPoison();
+    }
+}

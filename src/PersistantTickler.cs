@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PersistantTickler : BaseUpgrade
+{
+    public override void ApplyUpgrade()
+    {
+        playerActions.IncreaseHealth();
+    }
+}
