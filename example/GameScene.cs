@@ -20,12 +20,12 @@ public static class GameScene
 
     static FieldInfo Field(object target, string field)
     {
-        Type t = target.GetType();
-        while (t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null)
+        FieldInfo found = null;
+        for (Type t = target.GetType(); found == null; t = t.BaseType)
         {
-            t = t.BaseType;
+            found = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         }
-        return t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        return found;
     }
 
     static GameObject Make(string name, Transform parent, float x, float y, params Type[] components)

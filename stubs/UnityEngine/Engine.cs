@@ -19,7 +19,7 @@ namespace UnityEngine
         {
             Time.deltaTime = dt;
             Time.time += dt;
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>())
             {
                 if (!b.started && b.isActiveAndEnabled)
                 {
@@ -32,7 +32,7 @@ namespace UnityEngine
                 Call(events);
             }
             Triggers();
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>())
             {
                 if (b.started && b.isActiveAndEnabled)
                 {
@@ -46,16 +46,11 @@ namespace UnityEngine
             toDestroy.Clear();
         }
 
-        static List<MonoBehaviour> Behaviours()
-        {
-            return GameObject.all.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
-        }
-
         // each overlapping pair of enabled colliders gets OnTriggerStay2D on both objects, and a pair
         // that no longer overlaps gets OnTriggerExit2D once
         static void Triggers()
         {
-            List<Collider2D> colliders = GameObject.all.SelectMany(g => g.components).OfType<Collider2D>().Where(c => c.isActiveAndEnabled).ToList();
+            List<Collider2D> colliders = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToList();
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
             {
