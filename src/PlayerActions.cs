@@ -31,7 +31,7 @@ public class PlayerActions : MonoBehaviour
             return;
         }
 
-        moveSpeed = targetMoveSpeed * ((float)health / (float)maxHealth);
+        moveSpeed = targetMoveSpeed * ((float)health / maxHealth);
 
         if (Input.GetKey(KeyCode.A))
         {
@@ -73,7 +73,7 @@ public class PlayerActions : MonoBehaviour
     {
         Vector3 target = Camera.main.ScreenToWorldPoint(Input.mousePosition); //.target converts the mouse coordinates into game world
         Vector2 direction = target - arm.transform.position;// calculatee vector2 to rotate towards 
-        float angle = Vector2.SignedAngle((Vector2)Vector3.right, direction) + 90; //finds the angle to rotate the transform towards the target
+        float angle = Vector2.SignedAngle(Vector3.right, direction) + 90; //finds the angle to rotate the transform towards the target
 
         if (target.x >= transform.position.x) //player is facing right
         {

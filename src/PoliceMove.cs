@@ -32,7 +32,7 @@ public class PoliceMove : NpcBaseMove
             transform.localScale = new Vector3(1, 1, 1);
         }
 
-        transform.position += Vector3.right * runSpeed * (float)direction * Time.deltaTime;
+        transform.position += Vector3.right * runSpeed * direction * Time.deltaTime;
         transform.position = new Vector3(transform.position.x, Mathf.Abs(Mathf.Sin(runSpeed * 5 * runTimer)) / 1.5f, 0f);
     }
 
