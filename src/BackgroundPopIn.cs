@@ -61,15 +61,15 @@ public class BackgroundPopIn : MonoBehaviour
 
         if (spawnTime > spawnTimer - xP.currentLevel / 10)
         {
-            GameObject objectPrefabs = Instantiate(npcVariants[Random.Range(0, npcVariants.Count)], npcTransform);
+            GameObject npc = Instantiate(npcVariants[Random.Range(0, npcVariants.Count)], npcTransform);
 
             if (Random.Range(0, 2) == 0)
             {
-                objectPrefabs.transform.position = new Vector3(playerTransform.position.x - shiftPosAmount * 5, 0, 0);
+                npc.transform.position = new Vector3(playerTransform.position.x - shiftPosAmount * 5, 0, 0);
             }
             else
             {
-                objectPrefabs.transform.position = new Vector3(playerTransform.position.x + shiftPosAmount * 5, 0, 0);
+                npc.transform.position = new Vector3(playerTransform.position.x + shiftPosAmount * 5, 0, 0);
             }
 
             spawnTime = 0;
@@ -93,15 +93,15 @@ public class BackgroundPopIn : MonoBehaviour
 
         if (policeTime > policeTimer)
         {
-            GameObject objectPrefabs = Instantiate(policeVariants[Random.Range(0, policeVariants.Count)], npcTransform);
+            GameObject officer = Instantiate(policeVariants[Random.Range(0, policeVariants.Count)], npcTransform);
 
             if (Random.Range(0, 2) == 0)
             {
-                objectPrefabs.transform.position = new Vector3(playerTransform.position.x - shiftPosAmount * 5, 0, 0);
+                officer.transform.position = new Vector3(playerTransform.position.x - shiftPosAmount * 5, 0, 0);
             }
             else
             {
-                objectPrefabs.transform.position = new Vector3(playerTransform.position.x + shiftPosAmount * 5, 0, 0);
+                officer.transform.position = new Vector3(playerTransform.position.x + shiftPosAmount * 5, 0, 0);
             }
 
             policeTime = 0;

@@ -16,20 +16,20 @@ public class NpcMove : NpcBaseMove
     protected override void Run()
     {
         runTimer += Time.deltaTime;
-        int directionToPlayer;
+        int directionFromPlayer;
 
         if (transform.position.x > player.position.x)
         {
-            directionToPlayer = 1;
+            directionFromPlayer = 1;
             this.transform.localScale = new Vector3(1, 1, 1);
         }
         else
         {
-            directionToPlayer = -1;
+            directionFromPlayer = -1;
             this.transform.localScale = new Vector3(-1, 1, 1);
         }
 
-        transform.position += Vector3.right * runSpeed * directionToPlayer * Time.deltaTime;
+        transform.position += Vector3.right * runSpeed * directionFromPlayer * Time.deltaTime;
         transform.position = new Vector3(transform.position.x, Mathf.Abs(Mathf.Sin(runSpeed * 5 * runTimer)) / 1.5f, 0);//high value = bad
     }
 
@@ -44,17 +44,17 @@ public class NpcMove : NpcBaseMove
     protected override void Tickling()
     {
         tickleTimer += Time.deltaTime;
-        int directionToPlayer;
+        int directionFromPlayer;
         if (transform.position.x > player.position.x)
         {
-            directionToPlayer = 1;
+            directionFromPlayer = 1;
         }
         else
         {
-            directionToPlayer = -1;
+            directionFromPlayer = -1;
         }
 
-        transform.position += Vector3.right * tickleRunSpeed * directionToPlayer * Time.deltaTime;
+        transform.position += Vector3.right * tickleRunSpeed * directionFromPlayer * Time.deltaTime;
 
         if (tickleTimer > 0.1)
         {
