@@ -16,8 +16,8 @@ public class AnchorFeatherParticles : MonoBehaviour
         transform.position = anchor;
     }
 
-    public void SetAnchor(Vector3 x)
+    public void SetAnchor(Vector3 position)
     {
-        anchor = x;
+        anchor = position;
     }
 }

@@ -20,8 +20,8 @@ public class CameraMovement : MonoBehaviour
 
     void Update()
     {
-        float xAnt = player.position.x + playerActions.moveSpeed * playerActions.moveDirection * anticipationMultiplier;
-        target = new Vector3(xAnt, transform.position.y, transform.position.z);
+        float anticipatedX = player.position.x + playerActions.moveSpeed * playerActions.moveDirection * anticipationMultiplier;
+        target = new Vector3(anticipatedX, transform.position.y, transform.position.z);
 
         transform.position = Vector3.Lerp(transform.position, target, speedMultiplier * Time.deltaTime);
 

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class DeathUI : MonoBehaviour
 {
     float timer;
-    RectTransform tra;
+    RectTransform rectTransform;
     public GameObject retryButton;
     public GameObject busted;
     AudioSource slamsfx;
@@ -14,7 +14,7 @@ public class DeathUI : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        tra = GetComponent<RectTransform>();
+        rectTransform = GetComponent<RectTransform>();
         slamsfx = GetComponent<AudioSource>(); 
     }
 
@@ -28,7 +28,7 @@ public class DeathUI : MonoBehaviour
             isPlayed = true;
         }
 
-        tra.position = Vector3.Lerp(tra.position, new Vector3(Camera.main.pixelWidth / 2, Camera.main.pixelHeight / 2, 0), timer/timeTo);
+        rectTransform.position = Vector3.Lerp(rectTransform.position, new Vector3(Camera.main.pixelWidth / 2, Camera.main.pixelHeight / 2, 0), timer/timeTo);
 
         if(timer> timeTo - 2)
         {

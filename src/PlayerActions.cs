@@ -105,9 +105,9 @@ public class PlayerActions : MonoBehaviour
         tempSpeedBoostTime += 1;
     }
 
-    public void ModifyHealth(int x)
+    public void ModifyHealth(int amount)
     {
-        health += x;
+        health += amount;
 
         if(health <= 0)
         {
