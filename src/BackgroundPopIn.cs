@@ -30,11 +30,7 @@ public class BackgroundPopIn : MonoBehaviour
     {
         backgroundBuildings.Clear();
 
-        GameObject[] existingBuildings;
-
-        existingBuildings = GameObject.FindGameObjectsWithTag("Building");
-
-        foreach (GameObject building in existingBuildings)
+        foreach (GameObject building in GameObject.FindGameObjectsWithTag("Building"))
         {
             backgroundBuildings.Add(building);
         }
