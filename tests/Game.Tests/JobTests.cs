@@ -9,7 +9,7 @@ using Xunit;
 // the engine's state is static: one scene at a time
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// the jobs of ../shared/JOBS.md, each through the example's scene, driven by its typed commands
+// the game's jobs, each through the example's scene, driven by its typed commands
 public class JobTests
 {
     readonly PlayerActions player;
@@ -83,7 +83,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J1_StartButtonHidesTheMenuAndGivesControl()
+    public void StartButtonHidesTheMenuAndGivesControl()
     {
         Assert.EndsWith("sounds start3", Run("start"));
         Assert.False(Program.Find<MainMenu>().mainMenu.activeSelf);
@@ -92,7 +92,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_QuitButtonEndsTheProgram()
+    public void QuitButtonEndsTheProgram()
     {
         bool quit = false;
         Action onQuit = () => quit = true;
@@ -103,7 +103,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_KeysWalkAtSpeedByHealthOnlyAfterStart()
+    public void KeysWalkAtSpeedByHealthOnlyAfterStart()
     {
         Run("hold d", "wait 0.5");
         Assert.Equal(0, X(player));
@@ -119,7 +119,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_ArmTurnsTowardThePointerClampedOnItsSide()
+    public void ArmTurnsTowardThePointerClampedOnItsSide()
     {
         Run("start");
         foreach ((string pointer, float angle) in new[] { ("1500 486", 90f), ("420 486", 270), ("1000 1080", 150), ("1000 0", 30), ("920 1080", 210), ("920 0", 330) })
@@ -130,7 +130,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_CameraLeadsTheWalkAndZoomsWithHealth()
+    public void CameraLeadsTheWalkAndZoomsWithHealth()
     {
         Transform cameraTransform = Camera.main.transform;
         Run("start", "hold d", "wait 1");
@@ -143,7 +143,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_WalkingPastThePopInPointsShiftsTheStreet()
+    public void WalkingPastThePopInPointsShiftsTheStreet()
     {
         Func<float[]> buildings = () => GameObject.FindGameObjectsWithTag("Building").Select(b => b.transform.position.x).OrderBy(x => x).ToArray();
         Run("start", "hold d", "wait 1");
@@ -153,7 +153,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_PassersByAndPoliceAppearBesideThePlayer()
+    public void PassersByAndPoliceAppearBesideThePlayer()
     {
         Run("start", "wait 2.05");
         Assert.Equal(20, Math.Abs(X(Assert.Single(UnityEngine.Object.FindObjectsOfType<NpcMove>()))), 0);
@@ -162,7 +162,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_PassersByWanderRestRunAndAreRemovedFarAway()
+    public void PassersByWanderRestRunAndAreRemovedFarAway()
     {
         NpcBaseMove walker = Place(false, 12), far = Place(false, 51);
         Run("start");
@@ -178,7 +178,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_MovingFeatherTicklesAPasserByUntilItLeaves()
+    public void MovingFeatherTicklesAPasserByUntilItLeaves()
     {
         Run("start", "mouse 1500 486");
         NpcBaseMove walker = Place(false, 1.8f);
@@ -204,7 +204,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_TickledPasserByLaughsGivesXPAndFadesAway()
+    public void TickledPasserByLaughsGivesXPAndFadesAway()
     {
         Run("start", "mouse 1500 486");
         NpcBaseMove walker = Place(false, 1.8f);
@@ -225,7 +225,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_LaughtershockPoisonsAPasserByThatLeavesTheFeather()
+    public void LaughtershockPoisonsAPasserByThatLeavesTheFeather()
     {
         Run("start");
         Choose<Laughtershock>();
@@ -239,7 +239,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_PoliceTackleAndTicklingOneFreesThePlayer()
+    public void PoliceTackleAndTicklingOneFreesThePlayer()
     {
         Run("start");
         NpcBaseMove officer = Place(true, 3);
@@ -255,7 +255,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_ZeroHealthIsBusted()
+    public void ZeroHealthIsBusted()
     {
         Run("start");
         foreach (float x in new[] { 2f, 3, 4 })
@@ -273,7 +273,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J14_RetryReloadsAFreshGame()
+    public void RetryReloadsAFreshGame()
     {
         Run("start", "hold d", "wait 0.5", "retry");
         PlayerActions fresh = Assert.Single(UnityEngine.Object.FindObjectsOfType<PlayerActions>());
@@ -284,7 +284,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J15_LevelUpOffersThreeUpgradesAndPauses()
+    public void LevelUpOffersThreeUpgradesAndPauses()
     {
         Run("start");
         for (int i = 0; i < 5; i++)
@@ -326,7 +326,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J16_EachUpgradeDoesItsPart()
+    public void EachUpgradeDoesItsPart()
     {
         Run("start");
         FeatherModifers feather = Program.Find<FeatherModifers>();
